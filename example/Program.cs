@@ -42,7 +42,7 @@ public static class Commands
             Player.Run(seconds);
             return true;
         }
-        Action input = Input(string.Join(" ", words));
+        Action input = PlayerInput(string.Join(" ", words));
         // A new scene shows once its first frame has run.
         if (input != null && Player.Frame(input))
         {
@@ -54,7 +54,7 @@ public static class Commands
     /// <summary>
     /// The scene's buttons, building clicks and keys.
     /// </summary>
-    static Action Input(string command)
+    static Action PlayerInput(string command)
     {
         var menu = Object.FindObjectOfType<mainMenu>();
         var game = Object.FindObjectOfType<Game_Manager>();

@@ -130,9 +130,12 @@ public class Game_Manager : MonoBehaviour {
 
             if (TimerTillMonster < 0)
             {
-                // A new attack may start while an earlier one is still moving, because
-                // MonsterAttack is only set, not checked.
-                SendMonster();
+                // No new attack starts while an earlier one is still moving; the timer starts
+                // again all the same.
+                if (!MonsterAttack)
+                {
+                    SendMonster();
+                }
                 TimerTillMonster = MonsterSpawnDelay;
             }
             // Only seconds are shown, padded to two digits, e.g. 7 becomes "07"; whole minutes
@@ -218,8 +221,8 @@ public class Game_Manager : MonoBehaviour {
     public void RepairButton()
     {
         // Charges the cost last worked out in Update, so it is only current for the building on
-        // screen.
-        if (CurrentlySelectedBuilding.CurrentRepairCost <= Money && CurrentlySelectedBuilding.MaxHealth != CurrentlySelectedBuilding.CurHealth)
+        // screen; Update works it out only for a built building, so only that is repaired.
+        if (CurrentlySelectedBuilding.CurrentRepairCost <= Money && CurrentlySelectedBuilding.MaxHealth != CurrentlySelectedBuilding.CurHealth && CurrentlySelectedBuilding.Level > 0)
         {
             Money -= CurrentlySelectedBuilding.CurrentRepairCost;
             CurrentlySelectedBuilding.CurHealth = CurrentlySelectedBuilding.MaxHealth;

@@ -17,14 +17,13 @@ public class soundManager : MonoBehaviour {
         {
             instance = this;
             DontDestroyOnLoad(gameObject);
+            playMusic();
         }
         else
         {
             // Later copies are destroyed so the music does not play twice.
             Destroy(gameObject);
         }
-        // Also runs on a copy being destroyed, since Destroy takes effect at the end of the frame.
-        playMusic();
 	}
 	
 	// Update is called once per frame

@@ -159,6 +159,8 @@ public class GameTests
         Assert.Equal(100, Game.CityBuilding.CurHealth);
         Run("repair");
         Assert.Equal(94, Game.Money);
+        Run("click sound", "repair"); // an unbuilt wall is not repaired
+        Assert.Equal(0, Game.SoundBuilding.CurHealth);
     }
 
     [Fact]

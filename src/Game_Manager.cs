@@ -226,7 +226,7 @@ public class Game_Manager : MonoBehaviour {
         {
             Money -= CurrentlySelectedBuilding.CurrentRepairCost;
             CurrentlySelectedBuilding.CurHealth = CurrentlySelectedBuilding.MaxHealth;
-            HealthText.text = ((int)(((float)CurrentlySelectedBuilding.CurHealth / (float)CurrentlySelectedBuilding.MaxHealth) * 100f)).ToString() + "%";
+            HealthText.text = ((int)((float)CurrentlySelectedBuilding.CurHealth / CurrentlySelectedBuilding.MaxHealth * 100f)).ToString() + "%";
             MoneyText.text = Money.ToString();
         }
     }
@@ -240,7 +240,7 @@ public class Game_Manager : MonoBehaviour {
             // Health is set before UpgradeBuilding, which leaves MaxHealth unchanged when going
             // from level 0 to 1.
             CurrentlySelectedBuilding.CurHealth = CurrentlySelectedBuilding.MaxHealth;
-            HealthText.text = ((int)(((float)CurrentlySelectedBuilding.CurHealth / (float)CurrentlySelectedBuilding.MaxHealth) * 100f)).ToString() + "%";
+            HealthText.text = ((int)((float)CurrentlySelectedBuilding.CurHealth / CurrentlySelectedBuilding.MaxHealth * 100f)).ToString() + "%";
             CurrentlySelectedBuilding.UpgradeBuilding();
             UpgradeCostText.text = CurrentlySelectedBuilding.UpgradeCost.ToString();
         }

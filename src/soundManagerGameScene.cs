@@ -6,7 +6,7 @@ using UnityEngine;
 public class soundManagerGameScene : MonoBehaviour {
 
     public AudioSource sound;
-    Game_Manager gameManage;
+    Game_Manager gameManager;
     [Header("Button Sounds")]
     
     public AudioClip repair;
@@ -26,7 +26,7 @@ public class soundManagerGameScene : MonoBehaviour {
         sound = GetComponent<AudioSource>();
         // Finds the manager by search, as Game_Manager's instance may not be set when this Start
         // runs.
-        gameManage = Object.FindObjectOfType<Game_Manager>();
+        gameManager = Object.FindObjectOfType<Game_Manager>();
     }
 	
 	// Update is called once per frame
@@ -38,21 +38,21 @@ public class soundManagerGameScene : MonoBehaviour {
     {
         sound.PlayOneShot(repair);
         // The clip plays even when the repair is refused for lack of money.
-        gameManage.RepairButton();
+        gameManager.RepairButton();
     }
 
     public void playBuildSound()
     {
         sound.PlayOneShot(build);
         // Plays the clip whether or not the build goes through.
-        gameManage.BuildButton();
+        gameManager.BuildButton();
     }
 
     public void playUpgradeSound()
     {
         sound.PlayOneShot(upgrade);
         // Plays the clip whether or not the upgrade goes through.
-        gameManage.UpgradeButton();
+        gameManager.UpgradeButton();
     }
 
     public void playSirenSound()

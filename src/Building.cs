@@ -28,7 +28,7 @@ public class Building : MonoBehaviour
     private SpriteRenderer CurrSprite;
     public Sprite[] LevelSprites;
 
-    private int levelZUpgrdCost;
+    private int levelZeroUpgradeCost;
 
     [Header("Names")]
     public string[] Names;
@@ -44,7 +44,7 @@ public class Building : MonoBehaviour
         CurrSprite.sprite = LevelSprites[Level];
         // Keeps the starting upgrade cost so a fallen building can be rebuilt at the original
         // price.
-        levelZUpgrdCost = UpgradeCost;
+        levelZeroUpgradeCost = UpgradeCost;
     }
 
     // Update is called once per frame
@@ -55,7 +55,7 @@ public class Building : MonoBehaviour
         if (CurHealth <= 0)
         {
             Level = 0;
-            UpgradeCost = levelZUpgrdCost;
+            UpgradeCost = levelZeroUpgradeCost;
             CurrSprite.sprite = LevelSprites[Level];
         }
         name = Names[Level];
